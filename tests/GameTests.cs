@@ -195,11 +195,13 @@ public class GameTests
 	}
 
 	[Fact]
-	public void PercentShowsTheOrbScale ()
+	public void PercentShowsTheMeanOrbScale ()
 	{
 		play ();
 		Assert.Equal ("250%", Program.percent.guiText.text);
-		Assert.Equal ("250%", Program.percent.shadow2.text);
+		Program.run ("160");
+		Assert.Equal ("240%", Program.percent.guiText.text);
+		Assert.Equal ("240%", Program.percent.shadow2.text);
 	}
 
 	[Fact]
