@@ -253,9 +253,11 @@ namespace UnityEngine
 			Time.time += 0.02f * Time.timeScale;
 			Time.timeSinceLevelLoad += 0.02f * Time.timeScale;
 			List<MonoBehaviour> scripts = new List<MonoBehaviour> ();
-			foreach (GameObject g in objects.ToArray ()) {
-				if (g.activeSelf) {
-					scripts.AddRange (g.components.FindAll (c => c is MonoBehaviour b && b.enabled).ConvertAll (c => (MonoBehaviour)c));
+			foreach (GameObject g in objects.FindAll (g => g.activeSelf)) {
+				foreach (Component c in g.components) {
+					if (c is MonoBehaviour script && script.enabled) {
+						scripts.Add (script);
+					}
 				}
 			}
 			foreach (MonoBehaviour script in scripts.FindAll (s => !s.started)) {
