@@ -123,9 +123,9 @@ public class playerMove : MonoBehaviour
 			int otherObj = int.Parse (other.gameObject.name);
 			if (thisObj > otherObj) {
 				other.gameObject.GetComponent<SpriteRenderer> ().color = getColor ();
-				other.gameObject.GetComponent<TrailRenderer> ().material.SetColor ("_TintColor", new Color (GetComponent<SpriteRenderer> ().color.r / 2,
-                                                                            GetComponent<SpriteRenderer> ().color.g / 2, 
-                                                                            GetComponent<SpriteRenderer> ().color.b / 2, 1));
+				other.gameObject.GetComponent<TrailRenderer> ().material.SetColor ("_TintColor", new Color (other.gameObject.GetComponent<SpriteRenderer> ().color.r / 2,
+                                                                            other.gameObject.GetComponent<SpriteRenderer> ().color.g / 2, 
+                                                                            other.gameObject.GetComponent<SpriteRenderer> ().color.b / 2, 1));
 				other.transform.localScale += new Vector3 (cloneScale, cloneScale, 0);
 				destroyPlayer (3);
 			}
