@@ -22,9 +22,9 @@ public class startScene : MonoBehaviour
 		title.pixelInset = logo.pixelInset;
 		titleLD.pixelInset = logo.pixelInset;
 		help.pixelInset = new Rect (-Screen.height * aspect / 2 * 0.9f, -Screen.height / 2, Screen.height * aspect * 0.9f, Screen.height);
-		float ass = 1.2f;
+		float circleScale = 1.2f;
 		// The dark circle is 20% larger than the logo in every direction.
-		darkCircle.pixelInset = new Rect (logo.pixelInset.x * ass, logo.pixelInset.y * ass, logo.pixelInset.width * ass, logo.pixelInset.height * ass);
+		darkCircle.pixelInset = new Rect (logo.pixelInset.x * circleScale, logo.pixelInset.y * circleScale, logo.pixelInset.width * circleScale, logo.pixelInset.height * circleScale);
 		timer = Time.time;
 		DontDestroyOnLoad (audioTheme);
 	}
