@@ -41,14 +41,14 @@ public class startScene : MonoBehaviour
 		
 		// The circle's alpha follows a random target between 0.5 and 0.75 to flicker. The lit
 		// title uses the same flicker, stretched to 0..1.
-		darkCircle.guiTexture.color = new Color (darkCircle.guiTexture.color.r,
-		                                         darkCircle.guiTexture.color.g,
-		                                         darkCircle.guiTexture.color.b,
-		                                         Mathf.SmoothDamp (darkCircle.guiTexture.color.a, 0.5f + Random.value / 4, ref refAlpha, 0.1f));
-		titleLD.guiTexture.color = new Color (titleLD.guiTexture.color.r,
-		                                      titleLD.guiTexture.color.g,
-		                                      titleLD.guiTexture.color.b,
-		                                      (darkCircle.guiTexture.color.a - 0.5f) * 4);
+		darkCircle.color = new Color (darkCircle.color.r,
+		                              darkCircle.color.g,
+		                              darkCircle.color.b,
+		                              Mathf.SmoothDamp (darkCircle.color.a, 0.5f + Random.value / 4, ref refAlpha, 0.1f));
+		titleLD.color = new Color (titleLD.color.r,
+		                           titleLD.color.g,
+		                           titleLD.color.b,
+		                           (darkCircle.color.a - 0.5f) * 4);
 		// Steps: 0 wait, 1 fade in the logo, 2 hold with music, 3 fade out, 4 fade in the title, 5
 		// menu, 6 fade out, 7 fade in help, 8 any key starts.
 		switch (step) {

@@ -67,7 +67,6 @@ namespace UnityEngine
 		public Collider2D collider2D => GetComponent<Collider2D> ();
 		public Rigidbody2D rigidbody2D => GetComponent<Rigidbody2D> ();
 		public ParticleSystem particleSystem => GetComponent<ParticleSystem> ();
-		public GUITexture guiTexture => GetComponent<GUITexture> ();
 		public AudioSource audio => GetComponent<AudioSource> ();
 
 		public void SetActive (bool value) => activeSelf = value;
@@ -101,7 +100,6 @@ namespace UnityEngine
 		public Transform transform => gameObject.transform;
 		public string tag => gameObject.tag;
 		public GUIText guiText => GetComponent<GUIText> ();
-		public GUITexture guiTexture => GetComponent<GUITexture> ();
 		public Rigidbody2D rigidbody2D => GetComponent<Rigidbody2D> ();
 		public Renderer renderer => GetComponent<Renderer> ();
 
