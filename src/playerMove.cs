@@ -188,7 +188,6 @@ public class playerMove : MonoBehaviour
 		float a = Random.value;
 		float b = Mathf.Lerp (0, 1 - a, Random.value);
 		float c = 1 - a - b;
-		Color returnColor = new Color (a / 2 + 0.5f, b / 2 + 0.5f, c / 2 + 0.5f, 1);
-		return returnColor;
+		return new Color (a / 2 + 0.5f, b / 2 + 0.5f, c / 2 + 0.5f, 1);
 	}
 }

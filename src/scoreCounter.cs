@@ -21,8 +21,7 @@ public class scoreCounter : MonoBehaviour
 		// Scoring stops while the game is paused or slowed below half speed.
 		if (Time.timeScale > 0.5) {
 			score += 0.1f * counter.objectCount; 
-			int scoreInt = (int)score;
-			guiText.text = "" + scoreInt;
+			guiText.text = "" + (int)score;
 			shadow1.text = guiText.text;
 			shadow2.text = guiText.text;
 			// The yellow flash from highDrop fades back toward white as blue rises 0.05 per frame.
