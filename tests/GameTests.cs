@@ -3,8 +3,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One test a job of shared/JOBS.md, then the rules they rest on, each through the example's scenes
-/// and frame loop. The engine stand-in is static, so they all stay in this one class.
+/// One test for each thing the game does, then the rules they rest on, each through the example's
+/// scenes and frame loop. The engine stand-in is static, so they all stay in this one class.
 /// </summary>
 public class GameTests
 {
